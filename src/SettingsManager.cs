@@ -1,0 +1,4 @@
+public class SettingsManager
+{
+    public static bool enableThirdPersonMode;
+}
