@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-// The start: loads the menu scene, runs a frame, then one typed command a line (README.md), each followed by a status line.
+// The start (README.md): Unity's part in loading and running the menu scene, driven by typed commands.
 public static class Program
 {
     public static void Main()

@@ -1,4 +1,4 @@
-// Stand-in for Forge Networking (BeardedManStudios): no network session is ever open here, so there is none to drop.
+// Stand-in for Forge Networking: no network session is ever open here.
 namespace BeardedManStudios.Network;
 
 public static class Networking

@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine.UI components that the menu sets or hands on; nothing is drawn.
+// Stand-in for the Text and Image of UnityEngine.UI; nothing is drawn.
 namespace UnityEngine.UI;
 
 public class Text : Component

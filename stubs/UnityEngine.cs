@@ -98,7 +98,7 @@ class Routine
     }
 }
 
-// Unity's player loop over the scripts on active objects; Reset unloads the scene, as between tests.
+// Unity's player loop over the scripts on active objects; Reset unloads the scene.
 public static class Engine
 {
     public static void Frame()

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using System.Text;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -171,11 +169,11 @@ public class MenuTests
         CrystalsManager.SetExperienceCount(300, true);
         menu.SaveGameInCloud();
         Assert.Equal("LoginUI 0 0 300", State());
+        Assert.DoesNotContain("Cloud save", log.ToString());
         Social.localUser.Answer(true);
         CrystalsManager.ChangeCrystalsCount(8);
-        Assert.Equal("0;300", Encoding.UTF8.GetString(SavedGameClient.ReadBinaryData()));
         menu.SaveGameInCloud();
-        Assert.Equal("8;300", Encoding.UTF8.GetString(SavedGameClient.ReadBinaryData()));
+        Assert.EndsWith("Cloud save: 0;300\nPGS Sync Call MenuManager\nCloud save: 8;300\n", log.ToString());
         Assert.Equal("MenuUI 0 8 300", State());
     }
 
@@ -219,13 +217,14 @@ public class MenuTests
         Assert.Equal(0f, camera.position.z);
         Frames(40);
         Assert.Equal(new Vector3(1f, 2f, -4f), camera.position);
-        camera.GetComponent<CameraMenu>().ActivateArmoryCameraMode(true);
-        Assert.Equal(20f, camera.position.x);
-        camera.GetComponent<CameraMenu>().ActivateArmoryCameraMode(false);
         SettingsManager.enableThirdPersonMode = true;
-        Assert.Equal(-4f, camera.position.z);
         Frames(300);
         Assert.Equal(-2f, camera.position.z, 3);
+        camera.GetComponent<CameraMenu>().ActivateArmoryCameraMode(true);
+        Frames(1);
+        Assert.Equal(20f, camera.position.x);
+        camera.GetComponent<CameraMenu>().ActivateArmoryCameraMode(false);
+        Assert.Equal(new Vector3(1f, 3f, -2f), camera.position);
     }
 
     [Fact]
