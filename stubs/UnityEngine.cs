@@ -18,9 +18,10 @@ public class Object
     {
         foreach (GameObject gameObject in GameObject.all)
         {
-            if (gameObject.GetComponent<T>() != null && (includeInactive || gameObject.activeInHierarchy))
+            T component = gameObject.GetComponent<T>();
+            if (component != null && (includeInactive || gameObject.activeInHierarchy))
             {
-                return gameObject.GetComponent<T>();
+                return component;
             }
         }
         return null;
