@@ -52,8 +52,8 @@ public class MenuManager : UIManager
         UnlockStartContent();
         // Toggling the EventSystem off and on makes it re-find input modules and raycasters after
         // this menu's setup has run.
-        EventSystem.gameObject.SetActive(false);
-        EventSystem.gameObject.SetActive(true);
+        EventSystem.SetActive(false);
+        EventSystem.SetActive(true);
         // Any network session left over from a match is dropped on entering the menu. The same
         // call is repeated in OnEnable and in StartUI.
         BeardedManStudios.Network.Networking.Disconnect();

@@ -163,8 +163,6 @@ public class GameObject : Object
 
     public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-    public GameObject gameObject { get { return this; } }
-
     public void SetActive(bool value) { activeSelf = value; }
 
     public static GameObject Find(string name) { return all.Find(gameObject => gameObject.name == name && gameObject.activeInHierarchy); }
