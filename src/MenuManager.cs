@@ -246,8 +246,8 @@ public class MenuManager : UIManager
             intentObject.Call<AndroidJavaObject>("setType", "text/plain");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "SUBJECT");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), messageText);
-            AndroidJavaObject unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            unity.Call("startActivity", intentObject);
+            AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            activity.Call("startActivity", intentObject);
         }
     }
 	
@@ -374,9 +374,9 @@ public class MenuManager : UIManager
             }
             else if(activeUiScreen.screenType == defaultScreen)
             {
-            AndroidJavaClass testlib = new AndroidJavaClass("org.roid.sharp.ILBridge");
+            AndroidJavaClass ilBridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
             AndroidJavaObject currentActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            testlib.CallStatic("exit",currentActivity);
+            ilBridge.CallStatic("exit",currentActivity);
             }
             else
             {
@@ -465,8 +465,8 @@ public class MenuManager : UIManager
         // The str argument is converted with ToString inside the runnable, so it must not be null.
         activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
        { 
-           AndroidJavaObject tex = new AndroidJavaObject("java.lang.String", str.ToString());
-           Toast.CallStatic<AndroidJavaObject>("makeText", context, tex, Toast.GetStatic<int>("LENGTH_SHORT")).Call("show");
+           AndroidJavaObject message = new AndroidJavaObject("java.lang.String", str.ToString());
+           Toast.CallStatic<AndroidJavaObject>("makeText", context, message, Toast.GetStatic<int>("LENGTH_SHORT")).Call("show");
        }));
 
     }
